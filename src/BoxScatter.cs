@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class BoxScatter : MonoBehaviour {
     public int count = 100;
-    public Vector3 minPosRange = new Vector3(100, -5, 100);
+    public Vector3 minPosRange = new Vector3(-100, -5, -100);
     public Vector3 maxPosRange = new Vector3(100, 0, 100);
     public Vector3 rotationRangeMin = Vector3.zero;
     public Vector3 rotationRangeMax = Vector3.zero;
@@ -29,8 +29,7 @@ public class BoxScatter : MonoBehaviour {
         var origin = transform.position;
         for (int i = 0; i < count; ++i) {
             var pos = origin; 
-            // Each axis is drawn on its own. With min x = max x = 100, every copy sits exactly 100
-            // units along x.
+            // Each axis is drawn on its own.
             pos.x += Random.Range(minPosRange.x, maxPosRange.x);
             pos.y += Random.Range(minPosRange.y, maxPosRange.y);
             pos.z += Random.Range(minPosRange.z, maxPosRange.z);

@@ -37,8 +37,7 @@ public class CharacterMover : MonoBehaviour {
 		// Velocity is estimated from the change in position, which would divide by zero if
 		// deltaTime were ever zero.
 		Vector3 estVelocity = (pos - lastPosition) / Time.deltaTime;
-		// A lerp factor of 5 is clamped to 1, so smoothVelocity simply takes the latest estimate.
-		smoothVelocity = Vector3.Lerp(smoothVelocity, estVelocity, 5f);
+		smoothVelocity = Vector3.Lerp(smoothVelocity, estVelocity, 5f * Time.deltaTime);
 		lastPosition = pos;
 		if (playerControllable) {
 			/// Accept user input.

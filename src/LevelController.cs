@@ -146,9 +146,9 @@ public class LevelController : MonoBehaviour {
 	void UpdateEggs() {
 		// Count all eggs.
 		eggsCount = Egg.allEggs.Count;
-		// The labels are rewritten only when the count changes; oldEggsCount is never updated, so
-		// this branch still runs every frame.
+		// The labels are rewritten only when the count changes.
 		if (eggsCount != oldEggsCount) {
+			oldEggsCount = eggsCount;
 			eggsLabel.text = eggsCount.ToString();
 			if (eggsCount == 1) {
 				eggsDescriberLabel.text = "Egg Left";

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Tab turns the rig 45 degrees about Y; UpdateScrolling is never called from Update.
+/// Tab turns the rig 45 degrees about Y; the mouse at the screen edges pans it.
 /// </summary>
 public class ScrollerCamRig : MonoBehaviour {
 	public Camera cam;
@@ -21,6 +21,7 @@ public class ScrollerCamRig : MonoBehaviour {
 		if (Input.GetKeyDown(KeyCode.Tab)) {
 			transform.Rotate(0f, 45f, 0f);
 		}
+		UpdateScrolling();
 	}
 
 	void UpdateScrolling() {
