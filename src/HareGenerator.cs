@@ -44,7 +44,7 @@ public class HareGenerator : MonoBehaviour {
 		Hare myHare = Instantiate(harePrefab, pos, rot);
 		// The same factor scales size, mass, speed and jump, so a scale of 2 gives twice the mass
 		// and 6 to 12 speed.
-		float randomScale = Random.Range(0.5f, 2f);
+		float randomScale = Random.Range(hairSizeRange.x, hairSizeRange.y);
 		myHare.transform.localScale = Vector3.one * randomScale;
 		myHare.rb.mass *= randomScale;
 		myHare.speedRange *= randomScale;

@@ -19,11 +19,10 @@ public class UseMeshSet : MonoBehaviour
         if (meshFilter!=null)
         {
             Mesh replacementMesh=null;
-            // Redraws until the mesh differs from the current one, so a set without two distinct
-            // meshes never exits.
+            // Redraws until the mesh differs from the current one, while the set holds another.
             do{
                 replacementMesh = meshSet.randomMesh;
-            }while(replacementMesh==meshFilter.sharedMesh);
+            }while(replacementMesh==meshFilter.sharedMesh && System.Array.Exists(meshSet.meshes, m => m!=replacementMesh));
             meshFilter.sharedMesh = replacementMesh;
             if (meshCollider!=null)
             {

@@ -72,6 +72,9 @@ public class SceneTests {
 			outOfTurn |= use.meshFilter.sharedMesh == set.meshes[(last + 2) % 3];
 		}
 		Assert.True(outOfTurn);
+		set.meshes = new[] { use.meshFilter.sharedMesh };
+		Assert.True(System.Threading.Tasks.Task.Run(() => Frames(15)).Wait(10000));
+		Assert.Same(set.meshes[0], use.meshFilter.sharedMesh);
 	}
 
 	[Fact]
