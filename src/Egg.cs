@@ -39,9 +39,9 @@ public class Egg : MonoBehaviour {
 
 		int layer = rb.gameObject.layer;
 		switch (layer) {
-			// Only bodies on layers 10 and 13 crack an egg.
-			case 10:
-			case 13: {
+			// Only bodies on the hand interactor and body layers crack an egg.
+			case Layers.HAND_INTERACTOR:
+			case Layers.BODY: {
 
 				// Setting cracked first stops a second contact in the same step from cracking it
 				// again.

@@ -71,8 +71,8 @@ public class Hare : MonoBehaviour {
 	}
 
 	void OnCollisionStay(Collision collision) {
-		// Contact with layer 9 makes a hop, at most once every half second.
-		if (collision.gameObject.layer == 9 && Time.time > nextJumpTime) {
+		// Contact with the ground makes a hop, at most once every half second.
+		if (collision.gameObject.layer == Layers.GROUND && Time.time > nextJumpTime) {
 			Vector3 velocity = rb.velocity;
 			velocity.y += Random.Range(jumpSpeedRange.x, jumpSpeedRange.y);
 			nextJumpTime = Time.time + 0.5f;
