@@ -118,9 +118,9 @@ public class WalkingGroupCam : MonoBehaviour {
 
             // Removals are gathered first because a HashSet cannot be changed while it is being
             // enumerated.
-            foreach (var kvp in tortoisesInTargetGroup) {
-                if (!activeTortoisesHashSet.Contains(kvp)) {
-                    tortoisesToRemove.Add(kvp);
+            foreach (var t in tortoisesInTargetGroup) {
+                if (!activeTortoisesHashSet.Contains(t)) {
+                    tortoisesToRemove.Add(t);
                 }
             }
 
