@@ -134,8 +134,7 @@ public class CharacterMover : MonoBehaviour {
 			// Movement follows the current facing, not the input direction, so the character
 			// curves round while it turns.
 			Vector3 velocity = (rb.rotation * Vector3.forward) * magnitude * speed;
-			float ySpeed = rb.velocity.y;
-			velocity.y = ySpeed;
+			velocity.y = rb.velocity.y;
 			rb.velocity = velocity;
 		} else {
 			Vector3 velocity = rb.velocity;
